@@ -212,7 +212,7 @@ public class Person : MonoBehaviour
 		}
 		for (int i = 0; i < clothes.Count; i++)
 		{
-			if (clothes[i].type == GameController.ObjType.man)
+			if (clothes[i].type == Cloth.Type.body)
 			{
 				clothes[i].sr.sprite = s;
 			}
