@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -28,5 +29,186 @@ public class JobTests
 		play.Next();
 		Assert.Contains("button Pass\n", play.Do("wait 0"));
 		Assert.Contains("button Arrest\n", play.screen);
+	}
+
+	[Fact]
+	public void Pass_scores_an_innocent_by_swipe_tap_key_or_button_and_the_suspect_crashes_the_plane()
+	{
+		var play = new Play();
+		play.Do("click Start");
+		string[] inputs = { "swipe 50", "tap 0.8", "right", "click Pass" };
+		int passed = 0;
+		while (true)
+		{
+			Person person = play.Next();
+			if (person.isTerrorist && passed < inputs.Length)
+			{
+				play.Do("left");
+				continue;
+			}
+			int score = int.Parse(play.game.lblPassed.text);
+			play.Do(person.isTerrorist ? "click Pass" : inputs[passed++ % inputs.Length]);
+			Assert.True(person.passed);
+			if (person.isTerrorist) break;
+			Assert.Contains("text Status: Right", play.screen);
+			Assert.Equal(score + 1, int.Parse(play.game.lblPassed.text));
+			Assert.NotSame(person, play.atDesk);
+		}
+		Assert.Contains("text Status: Wrong", play.screen);
+		Assert.DoesNotContain("PLANE", play.screen);
+		play.Until(() => play.screen.Contains("text Word1: PLANE"), 5);
+		Assert.Contains("text Word2: CRUSH", play.screen);
+		Assert.Contains("sound plane_crush", play.screen);
+		SpriteRenderer[] photo = Object.FindObjectOfType<FailMenu>().placeForPhoto.GetComponentsInChildren<SpriteRenderer>();
+		Assert.Contains(photo, sr => sr.sprite.name.StartsWith("body_") && sr.sortingOrder >= 1000);
+	}
+
+	[Fact]
+	public void Arrest_of_the_suspect_scores_and_redraws_an_arrest_of_an_innocent_rages()
+	{
+		var play = new Play();
+		play.Do("click Start");
+		Person person;
+		while (!(person = play.Next()).isTerrorist) play.Do("right");
+		var queue = (List<Person>)Play.Get(play.game, "queue");
+		List<Cloth> before = queue.Skip(1).SelectMany(p => p.clothes).ToList();
+		PersonGenerator generator = Object.FindObjectOfType<PersonGenerator>();
+		object suspect = Play.Get(generator, "terrorist");
+		int score = int.Parse(play.game.lblPassed.text);
+		play.Do("swipe -50");
+		Assert.Contains("text Status: Right", play.screen);
+		Assert.Equal(score + 1, int.Parse(play.game.lblPassed.text));
+		Assert.NotSame(suspect, Play.Get(generator, "terrorist"));
+		Assert.All(before, c => Assert.True(c == null));
+		Assert.All(queue.Skip(1), p => Assert.NotEmpty(p.clothes));
+
+		while ((person = play.Next()).isTerrorist) play.Do("left");
+		play.Do("tap 0.2");
+		Assert.Contains("text Status: Wrong", play.screen);
+		Assert.Contains(person.sex == Person.Sex.male ? "sound male_rage" : "sound female_rage", play.screen);
+		Assert.Contains("text Word1: BAD", play.screen);
+		Assert.Contains("text Word2: WORK", play.screen);
+		Assert.Contains("image Sticker1", play.screen);
+		Assert.StartsWith("angry_", person.clothes[0].sr.sprite.name);
+	}
+
+	[Fact]
+	public void Patience_fills_while_someone_waits_at_the_desk_and_ends_the_game_in_a_pass_rage()
+	{
+		var play = new Play();
+		play.Do("click Start");
+		Person person = play.Next();
+		play.Do("wait 1.5");
+		Assert.InRange(play.game.patience1Scale.anchorMax.y, 0.45f, 0.55f);
+		Assert.DoesNotContain("PASS", play.screen);
+		play.Do("wait 1.5");
+		Assert.Contains("text Word1: PASS", play.screen);
+		Assert.Contains("text Word2: RAGE", play.screen);
+		Assert.True(person.lightings[0].gameObject.activeSelf);
+		Assert.Equal(0, play.game.patience1Scale.anchorMax.y);
+	}
+
+	[Fact]
+	public void Fail_screen_shows_the_score_a_record_only_when_beaten_and_continue_only_once()
+	{
+		var play = new Play();
+		play.Do("click Start");
+		FailOnce(play, 1);
+		string score = play.game.lblPassed.text;
+		Assert.Contains("text FailScore: Score " + score, play.screen);
+		Assert.Contains("text Record: New record!", play.screen);
+		Assert.Contains("button Continue", play.screen);
+		Assert.DoesNotContain("button Replay", play.screen);
+		play.Do("click Continue");
+		FailOnce(play, 0);
+		Assert.Contains("text FailScore: Score " + score, play.screen);
+		Assert.DoesNotContain("text Record", play.screen);
+		Assert.Contains("button Replay", play.screen);
+		Assert.DoesNotContain("button Continue", play.screen);
+	}
+
+	/// <summary>Passes the given number of innocents, then arrests one.</summary>
+	static void FailOnce(Play play, int passes)
+	{
+		while (true)
+		{
+			Person person = play.Next();
+			if (person.isTerrorist) play.Do("left");
+			else if (passes-- > 0) play.Do("right");
+			else break;
+		}
+		play.Do("left");
+		Assert.Contains("text Word2: WORK", play.screen);
+	}
+
+	[Fact]
+	public void Continue_keeps_score_and_passes_after_a_video_replay_restarts_and_every_fifth_shows_an_ad()
+	{
+		var play = new Play();
+		play.Do("click Start");
+		FailOnce(play, 2);
+		string score = play.game.lblPassed.text;
+		object passed = Play.Get(play.game, "totalPassed");
+		play.Do("click Continue");
+		Assert.Contains("Ads: rewarded video shown", play.log.ToString());
+		Assert.Contains("text Score: " + score, play.screen);
+		Assert.DoesNotContain("button Start", play.screen);
+		Assert.Equal(passed, Play.Get(play.game, "totalPassed"));
+		FailOnce(play, 0);
+		play.Do("click Replay");
+		Assert.Contains("text Score: 0", play.screen);
+		Assert.DoesNotContain("button Start", play.screen);
+		for (int i = 0; i < 3; i++)
+		{
+			play.Do("click Pause");
+			play.Do("click Restart");
+		}
+		Assert.DoesNotContain("interstitial", play.log.ToString());
+		play.Do("click Pause");
+		play.Do("click Home");
+		Assert.Single(play.log.ToString().Split('\n'), line => line.Contains("interstitial"));
+	}
+
+	[Fact]
+	public void Home_goes_back_to_the_start_menu()
+	{
+		var play = new Play();
+		play.Do("click Start");
+		play.Do("click Pause");
+		play.Do("click Home");
+		Assert.Contains("-- scene 1", play.screen);
+		Assert.Contains("button Start", play.screen);
+		Assert.DoesNotContain("text Score", play.screen);
+		Assert.Equal(0, PlayerPrefs.GetInt("Restart"));
+	}
+
+	[Fact]
+	public void Pause_stops_time_and_shows_the_score_until_resume()
+	{
+		var play = new Play();
+		play.Do("click Start");
+		play.Do("wait 0.2");
+		Person person = Object.FindObjectOfType<Person>();
+		Vector3 at = person.transform.position;
+		play.Do("click Pause");
+		Assert.Contains("time scale 0", play.screen);
+		Assert.Contains("text PauseScore: Score 0", play.screen);
+		play.Do("wait 2");
+		Assert.Equal(at.y, person.transform.position.y);
+		play.Do("click Resume");
+		Assert.Contains("time scale 1", play.screen);
+		Assert.DoesNotContain("PauseScore", play.screen);
+		play.Do("wait 0.2");
+		Assert.NotEqual(at.y, person.transform.position.y);
+	}
+
+	[Fact]
+	public void Type_button_switches_between_one_and_two()
+	{
+		var play = new Play();
+		Assert.Contains("text TypeLabel: Type 1", play.Do("click Type"));
+		Assert.Equal(GameController.GameType.one, play.game.gameType);
+		Assert.Contains("text TypeLabel: Type 2", play.Do("click Type"));
+		Assert.Equal(GameController.GameType.two, play.game.gameType);
 	}
 }
