@@ -27,16 +27,7 @@ public static class Scenes
 	static void Game()
 	{
 		Obj("Camera", null, 0, 0, -10).AddComponent<UICamera>().height = 10;
-		UIElement background = Element("Background", null);
-		background.fitScreen = true;
-		UIElement floor = Element("Floor", background);
-		floor.leftAnchor = UIElement.HorizontalAnchor.left;
-		floor.rightAnchor = UIElement.HorizontalAnchor.right;
-		floor.bottomAnchor = UIElement.VerticalAnchor.bottom;
-		floor.topAnchor = UIElement.VerticalAnchor.top;
-		floor.leftIndent = floor.rightIndent = 0.1f;
-		floor.bottomIndent = 0.05f;
-		floor.topIndent = 0.4f;
+		Element("Floor", Element("Background", null, 0, 0, 0, 0));
 		Obj("LayerSorter").AddComponent<LayerSorter>();
 
 		GameController gc = Obj("GameController").AddComponent<GameController>();
@@ -170,8 +161,8 @@ public static class Scenes
 		Transform pausePanel = (pauseMenu.menu = Obj("PausePanel", pauseMenu.transform)).transform;
 		pauseMenu.lblScore = Label(pausePanel, "PauseScore", "");
 		ButtonObject(pausePanel, "Resume", click, pauseMenu.Unpause);
-		ButtonObject(pausePanel, "Restart", click, gc.Restart);
-		ButtonObject(pausePanel, "Home", click, gc.Home);
+		ButtonObject(pausePanel, "Restart", click, pauseMenu.Unpause).onClick.AddListener(gc.Restart);
+		ButtonObject(pausePanel, "Home", click, pauseMenu.Unpause).onClick.AddListener(gc.Home);
 
 		Tutorial tutorial = gc.tutorial = Obj("Tutorial").AddComponent<Tutorial>();
 		GameObject hints = Obj("Hints", tutorial.transform);
@@ -281,12 +272,21 @@ public static class Scenes
 		return sr;
 	}
 
-	static UIElement Element(string name, UIElement parent)
+	/// <summary>An element anchored on all four sides to its parent, or to the camera view.</summary>
+	static UIElement Element(string name, UIElement parent, float left = 0.1f, float right = 0.1f, float bottom = 0.05f, float top = 0.4f)
 	{
 		UIElement element = Obj(name).AddComponent<UIElement>();
 		element.GetComponent<SpriteRenderer>().sprite = Art(name.ToLowerInvariant());
 		element.parent = parent;
 		element.childrens = new List<UIElement>();
+		element.leftAnchor = UIElement.HorizontalAnchor.left;
+		element.rightAnchor = UIElement.HorizontalAnchor.right;
+		element.bottomAnchor = UIElement.VerticalAnchor.bottom;
+		element.topAnchor = UIElement.VerticalAnchor.top;
+		element.leftIndent = left;
+		element.rightIndent = right;
+		element.bottomIndent = bottom;
+		element.topIndent = top;
 		return element;
 	}
 

@@ -211,4 +211,138 @@ public class JobTests
 		Assert.Contains("text TypeLabel: Type 2", play.Do("click Type"));
 		Assert.Equal(GameController.GameType.two, play.game.gameType);
 	}
+
+	[Fact]
+	public void Tutorial_guides_tap_pass_pass_and_arrest_of_the_third_person_then_normal_play_goes_on()
+	{
+		var play = new Play(tutorialSeen: false);
+		play.Do("click Start");
+		Assert.DoesNotContain("button Pass", play.screen);
+		play.Next();
+		Assert.Contains("text HintWelcome", play.Do("wait 0"));
+		Assert.Contains("text HintTap", play.Do("wait 2"));
+		Assert.Contains("text HintPass", play.Do("tap 0.2"));
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.False(play.atDesk.isTerrorist);
+			Assert.Contains("text Status: Right", play.Do("swipe 50"));
+			Assert.DoesNotContain("text Hint", play.screen);
+			play.Next();
+			play.Do("wait 0");
+		}
+		Assert.True(play.atDesk.isTerrorist);
+		Assert.Contains("text HintArrest", play.screen);
+		Assert.Equal("guard_point", play.game.tutorial.guard.sprite.name);
+		Assert.Contains("text Status: Right", play.Do("swipe -50"));
+		Assert.Equal("guard", Object.FindObjectOfType<ApplySortingOrder>().sr.sprite.name);
+		play.Next();
+		play.Do("wait 0.5");
+		Assert.Null(play.game.tutorial);
+		Assert.DoesNotContain("Hint", play.screen);
+		Assert.Contains("button Pause", play.screen);
+		Assert.Contains("text Score: 0", play.screen);
+		Assert.True(play.game.patience1Scale.anchorMax.y > 0);
+
+		play.Do("click Pause");
+		play.Do("click Home");
+		play.Do("click Tutorial");
+		play.Next();
+		Assert.Contains("text HintWelcome", play.Do("wait 0"));
+	}
+
+	[Fact]
+	public void Sound_loops_the_theme_switches_off_and_on_restarts_clicks_and_grows_its_pool()
+	{
+		var play = new Play();
+		Assert.Contains("sound theme 0.2", play.Do("wait 61"));
+		AudioPlayer player = Object.FindObjectOfType<AudioPlayer>();
+		play.Do("click Type");
+		play.Do("click Type");
+		Assert.Single(play.screen.Split('\n'), line => line.StartsWith("sound click"));
+		play.Do("click SoundOff");
+		Assert.All(player.GetComponentsInChildren<AudioSource>(), a => Assert.Equal(0, a.volume));
+		Assert.Equal(1, PlayerPrefs.GetInt("musicOffOn"));
+		play.Do("click SoundOn");
+		Assert.Contains("sound theme 0.2", play.screen);
+		Assert.Contains("sound click 1", play.screen);
+		Assert.Equal(2, player.GetComponentsInChildren<AudioSource>().Length);
+		play.Do("click Start");
+		FailOnce(play, 0);
+		Assert.True(player.GetComponentsInChildren<AudioSource>().Length >= 3);
+	}
+
+	[Fact]
+	public void Draw_order_puts_lower_people_in_front_the_guard_by_depth_and_leavers_to_the_front()
+	{
+		var play = new Play();
+		play.Do("click Start");
+		play.Until(() => LayeredObject.list.Count >= 3);
+		play.Do("wait 0");
+		Person[] people = LayeredObject.list.Select(t => t.parent.GetComponent<Person>()).OrderBy(p => p.transform.position.y).ToArray();
+		for (int i = 1; i < people.Length; i++)
+			Assert.True(people[i - 1].transform.position.z < people[i].transform.position.z);
+		Assert.Equal(15, Object.FindObjectOfType<ApplySortingOrder>().sr.sortingOrder);
+		Person person = play.Next();
+		int order = person.clothes[0].sr.sortingOrder;
+		play.Do(person.isTerrorist ? "left" : "right");
+		Assert.Equal(order + 20, person.clothes[0].sr.sortingOrder);
+		Assert.False(person.shadow.gameObject.activeSelf);
+		Assert.DoesNotContain(person.shadow.transform, LayeredObject.list);
+	}
+
+	[Fact]
+	public void Layout_places_elements_from_anchors_against_the_camera_and_their_parent_and_reads_back_when_unlocked()
+	{
+		var play = new Play();
+		play.Do("wait 0");
+		UIElement[] elements = EngineLoop.All().Select(go => go.GetComponent<UIElement>()).Where(e => e != null).ToArray();
+		UIElement background = elements.Single(e => e.name == "Background"), floor = elements.Single(e => e.name == "Floor");
+		Assert.Equal(10, background.rect.height, 3);
+		Assert.Equal(10 * 720 / 1280f, background.rect.width, 3);
+		Assert.Equal(0.1f * background.rect.width + background.rect.xMin, floor.rect.xMin, 3);
+		Assert.Equal(0.55f * 10, floor.rect.height, 3);
+		Assert.Same(background.transform, floor.transform.parent);
+		floor.unlock = true;
+		play.Do("wait 0");
+		float left = floor.leftIndent, right = floor.rightIndent;
+		floor.transform.position = floor.transform.position + new Vector3(background.rect.width * 0.1f, 0, 0);
+		play.Do("wait 0");
+		Assert.Equal(left + 0.1f, floor.leftIndent, 3);
+		Assert.Equal(right - 0.1f, floor.rightIndent, 3);
+	}
+
+	[Fact]
+	public void Touch_area_hands_its_pointer_events_on_to_the_input()
+	{
+		var play = new Play();
+		play.Do("click Start");
+		Person person = play.Next();
+		var area = EngineLoop.All().Single(go => go.name == "TouchArea").GetComponent<PassThrough>();
+		InputController input = Object.FindObjectOfType<InputController>();
+		area.OnPointerDown(new UnityEngine.EventSystems.PointerEventData { position = new Vector2(100, 100) });
+		Assert.True((bool)Play.Get(input, "down"));
+		area.OnPointerUp(new UnityEngine.EventSystems.PointerEventData { position = new Vector2(500, 100) });
+		Assert.False((bool)Play.Get(input, "down"));
+		Assert.True(person.passed);
+	}
+
+	[Fact]
+	public void Video_ad_button_hides_itself_and_tells_its_listeners()
+	{
+		var play = new Play();
+		play.Do("click Start");
+		FailOnce(play, 0);
+		DisableVideoAdBtn button = Object.FindObjectOfType<DisableVideoAdBtn>();
+		bool told = false;
+		button.onDisable.AddListener(() => told = !button.gameObject.activeSelf);
+		play.Do("click Continue");
+		Assert.True(told);
+	}
+
+	[Fact]
+	public void Ads_start_with_the_placeholder_ids_in_test_mode()
+	{
+		var play = new Play();
+		Assert.Contains("Ads start: game id YOUR_ANDROID_GAME_ID, test mode True", play.log.ToString());
+	}
 }
