@@ -45,7 +45,7 @@ namespace UnityEngine
 	{
 		readonly float[] times, values;
 
-		public AnimationCurve(float[] times, float[] values)
+		AnimationCurve(float[] times, float[] values)
 		{
 			this.times = times;
 			this.values = values;
