@@ -146,7 +146,7 @@ public static class Scenes
 		fail.sticker3 = ImageObject(failPanel, "Sticker3", Art("sticker_fire"));
 		fail.sticker4 = ImageObject(failPanel, "Sticker4", Art("sticker_wanted"));
 		fail.placeForPhoto = Obj("Photo", failPanel).transform;
-		fail.maskableMaterial = (Material)(assets.TryGetValue("maskable", out Object material) ? material : assets["maskable"] = new Material { name = "maskable" });
+		fail.maskableMaterial = Asset("maskable", () => new Material { name = "maskable" });
 		fail.lblScore = Label(failPanel, "FailScore", "");
 		fail.lblRecord = Label(failPanel, "Record", "New record!");
 		fail.btnReplay = ButtonObject(failPanel, "Replay", click, gc.Restart).gameObject;
@@ -264,11 +264,12 @@ public static class Scenes
 	/// <summary>The assets, made once and shared by every load of a scene, as Unity's are.</summary>
 	static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
-	static Sprite Art(string name) => (Sprite)(assets.TryGetValue(name, out Object art) ? art
-		: assets[name] = Sprite.Create(name, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f)));
+	static T Asset<T>(string name, System.Func<T> make) where T : Object =>
+		(T)(assets.TryGetValue(name, out Object asset) ? asset : assets[name] = make());
 
-	static AudioClip Clip(string name, float seconds) => (AudioClip)(assets.TryGetValue(name, out Object clip) ? clip
-		: assets[name] = AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false));
+	static Sprite Art(string name) => Asset(name, () => Sprite.Create(name, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f)));
+
+	static AudioClip Clip(string name, float seconds) => Asset(name, () => AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false));
 
 	static SpriteRenderer SpriteObject(string name, Transform parent, Sprite art, float x, float y, float z)
 	{
