@@ -16,6 +16,8 @@ public static class Host
 	public const float Frame = 1f / 30;
 	static bool loaded;
 
+	static Host() => SceneManager.sceneLoaded += scene => loaded = true;
+
 	public static void Main(string[] args)
 	{
 		Start(args.Length > 0 ? int.Parse(args[0]) : (int?)null);
@@ -30,7 +32,6 @@ public static class Host
 	{
 		if (seed.HasValue) UnityEngine.Random.InitState(seed.Value);
 		Scenes.Register();
-		SceneManager.sceneLoaded += scene => loaded = true;
 		SceneManager.LoadScene(0);
 		RunFrames(1);
 	}
@@ -88,16 +89,14 @@ public static class Host
 		var screen = new StringBuilder($"-- scene {SceneManager.GetActiveScene().buildIndex}, time scale {Time.timeScale}\n");
 		foreach (GameObject go in EngineLoop.All().Where(go => go.activeInHierarchy))
 		{
-			foreach (Text t in go.GetComponentsOnly<Text>()) screen.Append($"text {go.name}: {t.text}\n");
-			foreach (Image i in go.GetComponentsOnly<Image>()) screen.Append($"image {go.name}: {i.sprite?.name}\n");
-			foreach (Button b in go.GetComponentsOnly<Button>()) screen.Append($"button {go.name}{(b.interactable ? "" : " (off)")}\n");
-			foreach (Person p in go.GetComponentsOnly<Person>())
+			if (go.GetComponent<Text>() is Text t) screen.Append($"text {go.name}: {t.text}\n");
+			if (go.GetComponent<Image>() is Image i) screen.Append($"image {go.name}: {i.sprite?.name}\n");
+			if (go.GetComponent<Button>() is Button b) screen.Append($"button {go.name}{(b.interactable ? "" : " (off)")}\n");
+			if (go.GetComponent<Person>() is Person p)
 				screen.Append($"person {go.name} {p.sex}: {string.Join(", ", p.clothes.Where(c => c != null).Select(c => c.sr.sprite.name))}\n");
-			foreach (AudioSource a in go.GetComponentsOnly<AudioSource>().Where(a => a.isPlaying))
+			if (go.GetComponent<AudioSource>() is AudioSource a && a.isPlaying)
 				screen.Append($"sound {a.clip.name} {a.volume:0.##}\n");
 		}
 		return screen.ToString();
 	}
-
-	static T[] GetComponentsOnly<T>(this GameObject go) => go.GetComponent<T>() is T c && c != null ? new[] { c } : new T[0];
 }

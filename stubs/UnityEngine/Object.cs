@@ -60,7 +60,6 @@ namespace UnityEngine
 					f.SetValue(pair.Value, CopyValue(f.GetValue(pair.Key), map));
 			}
 			copy.transform.localPosition = source.transform.position;
-			copy.activeSelf = source.activeSelf;
 			EngineLoop.Refresh(copy);
 			return (T)map[original];
 		}
