@@ -93,10 +93,14 @@ public static class Host
 			if (go.GetComponent<Image>() is Image i) screen.Append($"image {go.name}: {i.sprite?.name}\n");
 			if (go.GetComponent<Button>() is Button b) screen.Append($"button {go.name}{(b.interactable ? "" : " (off)")}\n");
 			if (go.GetComponent<Person>() is Person p)
-				screen.Append($"person {go.name} {p.sex}: {string.Join(", ", p.clothes.Where(c => c != null).Select(c => c.sr.sprite.name))}\n");
+				screen.Append($"person {go.name} {p.sex} at {go.transform.position}: {string.Join(", ", p.clothes.Where(c => c != null).Select(c => c.sr.sprite.name))}\n");
+			else if (go.GetComponent<SpriteRenderer>() is SpriteRenderer r && r.sprite != null && !UnderPerson(go.transform))
+				screen.Append($"sprite {go.name}: {r.sprite.name} at {go.transform.position} scale {go.transform.localScale} order {r.sortingOrder}\n");
 			if (go.GetComponent<AudioSource>() is AudioSource a && a.isPlaying)
 				screen.Append($"sound {a.clip.name} {a.volume:0.##}\n");
 		}
 		return screen.ToString();
 	}
+
+	static bool UnderPerson(Transform t) => t != null && (t.GetComponent<Person>() != null || UnderPerson(t.parent));
 }

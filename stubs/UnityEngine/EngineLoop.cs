@@ -35,14 +35,7 @@ namespace UnityEngine
 			Time.deltaTime = seconds * Time.timeScale;
 			time += Time.deltaTime;
 			realTime += seconds;
-			List<MonoBehaviour> live = All().Where(go => go.activeInHierarchy)
-				.SelectMany(go => go.components.OfType<MonoBehaviour>()).ToList();
-			foreach (MonoBehaviour b in live.Where(b => !b.started).ToList())
-			{
-				if (!b.enabledNow) continue;
-				b.started = true;
-				Call(b, "Start");
-			}
+			List<MonoBehaviour> live = Live();
 			foreach (MonoBehaviour b in live) if (b.enabledNow) Call(b, "Update");
 			foreach (MonoBehaviour b in live)
 				foreach (Coroutine c in b.coroutines.ToList())
@@ -52,7 +45,8 @@ namespace UnityEngine
 				invokes.Remove(due);
 				if (!due.owner.destroyed) Call(due.owner, due.method);
 			}
-			foreach (MonoBehaviour b in live) if (b.enabledNow) Call(b, "LateUpdate");
+			// Components added during this frame get their LateUpdate too, after their Start.
+			foreach (MonoBehaviour b in Live()) if (b.enabledNow) Call(b, "LateUpdate");
 			pressed = KeyCode.None;
 			while (toDestroy.Count > 0)
 			{
@@ -61,6 +55,20 @@ namespace UnityEngine
 				DestroyNow(o);
 			}
 			SceneManager.LoadPending();
+		}
+
+		/// <summary>The components active in the hierarchy, each started once first.</summary>
+		static List<MonoBehaviour> Live()
+		{
+			List<MonoBehaviour> live = All().Where(go => go.activeInHierarchy)
+				.SelectMany(go => go.components.OfType<MonoBehaviour>()).ToList();
+			foreach (MonoBehaviour b in live.Where(b => !b.started).ToList())
+			{
+				if (!b.enabledNow) continue;
+				b.started = true;
+				Call(b, "Start");
+			}
+			return live;
 		}
 
 		/// <summary>Drops every object, key, preference and timer, as a new run of the game.</summary>
