@@ -8,6 +8,7 @@ public class FirstScene : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		PlayerPrefs.SetInt ("Restart", 0);
+		PlayerPrefs.SetInt ("Continue", 0);
 		ao = SceneManager.LoadSceneAsync(1);
 		// Scene 1 loads now but activates only when Load runs, 3 seconds later.
 		ao.allowSceneActivation = false;

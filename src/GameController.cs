@@ -335,6 +335,8 @@ public class GameController : MonoSingleton<GameController>
            AdsController.This.API_ShowInterstitial();
         }
         PlayerPrefs.SetInt("Restart", 1);
+        // A restart starts a new game; _Continue sets the flag again after calling this.
+        PlayerPrefs.SetInt("Continue", 0);
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
     }
 
@@ -897,6 +899,7 @@ public class GameController : MonoSingleton<GameController>
             AdsController.This.API_ShowInterstitial();
         }
         PlayerPrefs.SetInt("Restart", 0);
+        PlayerPrefs.SetInt("Continue", 0);
         // Loads build index 1, which is assumed to be the menu scene.
         SceneManager.LoadScene(1);
        
@@ -914,9 +917,10 @@ public class GameController : MonoSingleton<GameController>
     private void _Continue()
     {
         restarted--;
-        PlayerPrefs.SetInt("Continue", 1);
         PlayerPrefs.SetInt("StoredScore", score);
         PlayerPrefs.SetInt("StoredPassed", totalPassed);
         Restart();
+        // Set after Restart, which clears it; the scene loads at the end of the frame.
+        PlayerPrefs.SetInt("Continue", 1);
     }
 }

@@ -90,14 +90,24 @@ public class InputController : MonoBehaviour, IPointerDownHandler, IPointerUpHan
     /// </summary>
     private void Update()
     {
+        if (!MonoSingleton<GameController>.Instance().gameStarted)
+        {
+            return;
+        }
+        Tutorial tutorial = MonoSingleton<GameController>.Instance().tutorial;
         if (Input.GetKeyDown(KeyCode.LeftArrow))
         {
-            MonoSingleton<GameController>.Instance().Arrest();
+            if (tutorial != null)
+                tutorial.Arrest();
+            else
+                MonoSingleton<GameController>.Instance().Arrest();
         }
         if (Input.GetKeyDown(KeyCode.RightArrow))
         {
-
-            MonoSingleton<GameController>.Instance().Pass();
+            if (tutorial != null)
+                tutorial.Pass();
+            else
+                MonoSingleton<GameController>.Instance().Pass();
         }
     }
 }

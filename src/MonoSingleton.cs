@@ -41,7 +41,7 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour
                 Init();
             }
         }
-        else
+        else if (instance != this)
         {
             Destroy(this);
         }

@@ -40,12 +40,11 @@ public class Tutorial : MonoBehaviour {
 		if (currAction != null) {
 			guard.sprite = defaultGuardSprite;
 			if (currAction.hint != null) currAction.hint.SetActive(false);
-			// Chains straight into the next step; currAction is then cleared, so the new step's
-			// timer still runs but input gating lifts.
+			// Chains straight into the next step, which stays current.
 			if (currAction.activateNext)
 				NextAcion();
-			
-			currAction = null;
+			else
+				currAction = null;
 		}
 	}
 

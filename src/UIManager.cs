@@ -34,6 +34,8 @@ public class UIManager : MonoSingleton<UIManager>
 		{
 			if (allElements[i] == null)
 			{
+				rootElements.Remove(allElements[i]);
+				if (allElements[i].parent != null) allElements[i].parent.childrens.Remove(allElements[i]);
 				allElements.RemoveAt(i);
 			}
 		}

@@ -7,14 +7,20 @@ using Xunit;
 public class JobTests
 {
 	[Fact]
-	public void Splash_opens_the_start_menu_after_three_seconds_with_the_restart_flag_cleared()
+	public void Splash_opens_the_start_menu_after_three_seconds_with_the_restart_and_continue_flags_cleared()
 	{
-		var play = new Play(toStartMenu: false, before: () => PlayerPrefs.SetInt("Restart", 1));
+		var play = new Play(toStartMenu: false, before: () =>
+		{
+			PlayerPrefs.SetInt("Restart", 1);
+			PlayerPrefs.SetInt("Continue", 1);
+			PlayerPrefs.SetInt("StoredScore", 7);
+		});
 		Assert.Contains("-- scene 0", play.Do("wait 2.8"));
 		play.Do("wait 0.2");
 		Assert.Contains("-- scene 1", play.screen);
 		Assert.Contains("button Start", play.screen);
 		Assert.DoesNotContain("text Score", play.screen);
+		Assert.Contains("text Score: 0", play.Do("click Start"));
 	}
 
 	[Fact]
@@ -154,11 +160,16 @@ public class JobTests
 		Assert.Contains("text Score: " + score, play.screen);
 		Assert.DoesNotContain("button Start", play.screen);
 		Assert.Equal(passed, Play.Get(play.game, "totalPassed"));
+		play.Do("click Pause");
+		Assert.Contains("text Score: 0", play.Do("click Restart"));
+		Assert.Equal(0, Play.Get(play.game, "totalPassed"));
+		FailOnce(play, 0);
+		play.Do("click Continue");
 		FailOnce(play, 0);
 		play.Do("click Replay");
 		Assert.Contains("text Score: 0", play.screen);
 		Assert.DoesNotContain("button Start", play.screen);
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < 2; i++)
 		{
 			play.Do("click Pause");
 			play.Do("click Restart");
@@ -174,12 +185,15 @@ public class JobTests
 	{
 		var play = new Play();
 		play.Do("click Start");
+		FailOnce(play, 1);
+		play.Do("click Continue");
 		play.Do("click Pause");
 		play.Do("click Home");
 		Assert.Contains("-- scene 1", play.screen);
 		Assert.Contains("button Start", play.screen);
 		Assert.DoesNotContain("text Score", play.screen);
 		Assert.Equal(0, PlayerPrefs.GetInt("Restart"));
+		Assert.Contains("text Score: 0", play.Do("click Start"));
 	}
 
 	[Fact]
@@ -246,8 +260,15 @@ public class JobTests
 		play.Do("click Pause");
 		play.Do("click Home");
 		play.Do("click Tutorial");
+		play.game.tutorial.actions[2].activateNext = true;
 		play.Next();
 		Assert.Contains("text HintWelcome", play.Do("wait 0"));
+		play.Do("wait 2");
+		play.Do("tap 0.2");
+		Assert.Contains("text HintPass", play.Do("swipe 50"));
+		play.Next();
+		Assert.DoesNotContain("text HintPass", play.Do("wait 0"));
+		Assert.Contains("text HintArrest", play.screen);
 	}
 
 	[Fact]
