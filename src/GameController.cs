@@ -85,7 +85,7 @@ public class GameController : MonoSingleton<GameController>
     {
         startMenu.SetActive(true);
         gameMenu.SetActive(false);
-        MonoSingleton<AudioPlayer>.Instance().Play(mainTheme, true, true, 0.2f);
+        AudioPlayer.Instance().Play(mainTheme, true, true, 0.2f);
         // Restart() sets this flag before reloading the scene, so a restart skips the start menu.
         if (PlayerPrefs.GetInt("Restart", 0) == 1)
         {
@@ -115,7 +115,7 @@ public class GameController : MonoSingleton<GameController>
         }
         // Signs must be chosen before the spawner starts, because the generator builds the wanted
         // suspect from them.
-        MonoSingleton<PersonGenerator>.Instance().PregenerateTerrorist(DefineSigns());
+        PersonGenerator.Instance().PregenerateTerrorist(DefineSigns());
         btnPass.interactable = false;
         btnArrest.interactable = false;
         lblPassed.text = score.ToString();
@@ -290,7 +290,7 @@ public class GameController : MonoSingleton<GameController>
         }
         for (int i = 1; i < queue.Count && i < count; i++)
         {
-            Person p = MonoSingleton<PersonGenerator>.Instance().Generate(null, Cloth.Sex.any);
+            Person p = PersonGenerator.Instance().Generate(null, Cloth.Sex.any);
             p.transform.position = queue[i].transform.position;
             p.discontented = true;
             List<Transform> c = new List<Transform>();
@@ -380,7 +380,7 @@ public class GameController : MonoSingleton<GameController>
         if (patience >= 1.0f)
         {
             DiscontentOne();
-            MonoSingleton<FailMenu>.Instance().Show1(score);
+            FailMenu.Instance().Show1(score);
             GameOver();
         }
     }
@@ -432,17 +432,17 @@ public class GameController : MonoSingleton<GameController>
             Person p;
             if (NextIsTerrorist())
             {
-                p = MonoSingleton<PersonGenerator>.Instance().GenerateTerrorist();
+                p = PersonGenerator.Instance().GenerateTerrorist();
             }
             else
             {
                 if (tutorial == null)
                 {
-                    p = MonoSingleton<PersonGenerator>.Instance().Generate(null, Cloth.Sex.any);
+                    p = PersonGenerator.Instance().Generate(null, Cloth.Sex.any);
                 }
                 else
                 {
-                    p = MonoSingleton<PersonGenerator>.Instance().Generate(null, tutorial.GetPersonSex());
+                    p = PersonGenerator.Instance().Generate(null, tutorial.GetPersonSex());
                 }
             }
             p.transform.position = startPos.position;
@@ -552,8 +552,8 @@ public class GameController : MonoSingleton<GameController>
                 if (p.isTerrorist)
                 {
                     p.destroy = false;
-                    MonoSingleton<FailMenu>.Instance().Show3(p, score);
-                    MonoSingleton<AudioPlayer>.Instance().Play(planeCrush, false, false, 1.0f);
+                    FailMenu.Instance().Show3(p, score);
+                    AudioPlayer.Instance().Play(planeCrush, false, false, 1.0f);
                 }
             }
         }
@@ -567,7 +567,7 @@ public class GameController : MonoSingleton<GameController>
         {
             GameOver();
             StartCoroutine(DiscontentAll());
-            MonoSingleton<FailMenu>.Instance().Show1(score);
+            FailMenu.Instance().Show1(score);
         }
     }
 
@@ -609,14 +609,14 @@ public class GameController : MonoSingleton<GameController>
             {
                 lblStatus.text = "Wrong";
                 lblStatus.color = Color.red;
-                MonoSingleton<AudioPlayer>.Instance().Play(throwSound, false, false, 1.0f);
+                AudioPlayer.Instance().Play(throwSound, false, false, 1.0f);
                 GameOver();
             }
             else
             {
                 lblStatus.text = "Right";
                 lblStatus.color = Color.green;
-                MonoSingleton<AudioPlayer>.Instance().Play(throwSound, false, false, 1.0f);
+                AudioPlayer.Instance().Play(throwSound, false, false, 1.0f);
             }
             {
                 List<Transform> c = new List<Transform>();
@@ -719,25 +719,25 @@ public class GameController : MonoSingleton<GameController>
                 arested++;
                 lblStatus.text = "Right";
                 lblStatus.color = Color.green;
-                MonoSingleton<AudioPlayer>.Instance().Play(throwSound, false, false, 1.0f);
-                MonoSingleton<PersonGenerator>.Instance().PregenerateTerrorist(DefineSigns());
+                AudioPlayer.Instance().Play(throwSound, false, false, 1.0f);
+                PersonGenerator.Instance().PregenerateTerrorist(DefineSigns());
                 RegenerateQueue();
             }
             else
             {
                 if (personAtSecondStop.sex == Person.Sex.male)
                 {
-                    MonoSingleton<AudioPlayer>.Instance().Play(maleRage, false, false, 1.0f);
+                    AudioPlayer.Instance().Play(maleRage, false, false, 1.0f);
                 }
                 else
                 {
-                    MonoSingleton<AudioPlayer>.Instance().Play(femaleRage, false, false, 1.0f);
+                    AudioPlayer.Instance().Play(femaleRage, false, false, 1.0f);
                 }
                 lblStatus.text = "Wrong";
                 lblStatus.color = Color.red;
-                MonoSingleton<AudioPlayer>.Instance().Play(throwSound, false, false, 1.0f);
+                AudioPlayer.Instance().Play(throwSound, false, false, 1.0f);
                 DiscontentOne();
-                MonoSingleton<FailMenu>.Instance().Show2(score);
+                FailMenu.Instance().Show2(score);
                 GameOver();
                 return;
             }
@@ -826,7 +826,7 @@ public class GameController : MonoSingleton<GameController>
             // Reuses the existing Person objects in place, so positions and paths in the queue are
             // kept.
             p.Clear();
-            p = MonoSingleton<PersonGenerator>.Instance().Generate(p, Cloth.Sex.any);
+            p = PersonGenerator.Instance().Generate(p, Cloth.Sex.any);
         }
     }
 

@@ -13,7 +13,7 @@ public class InputController : MonoBehaviour, IPointerDownHandler, IPointerUpHan
     Vector2 startPos;
     public void OnPointerDown(PointerEventData data)
     {
-        if (!MonoSingleton<GameController>.Instance().gameStarted)
+        if (!GameController.Instance().gameStarted)
         {
             return;
         }
@@ -22,10 +22,10 @@ public class InputController : MonoBehaviour, IPointerDownHandler, IPointerUpHan
             return;
         }
         startPos = data.position;
-        if (MonoSingleton<GameController>.Instance().tutorial != null)
+        if (GameController.Instance().tutorial != null)
         {
             // The tutorial may take the touch itself, in which case no gesture is tracked.
-            if (MonoSingleton<GameController>.Instance().tutorial.PointerDown())
+            if (GameController.Instance().tutorial.PointerDown())
             {
                 return;
             }
@@ -39,22 +39,22 @@ public class InputController : MonoBehaviour, IPointerDownHandler, IPointerUpHan
         if (down)
         {
             float dot = Vector2.Dot(Vector2.right, data.position - startPos);
-            if (MonoSingleton<GameController>.Instance().tutorial != null)
+            if (GameController.Instance().tutorial != null)
             {
                 if (dot > 10)
                 {
-                    MonoSingleton<GameController>.Instance().tutorial.Pass();
+                    GameController.Instance().tutorial.Pass();
                 }
                 else if (dot < -10)
                 {
-                    MonoSingleton<GameController>.Instance().tutorial.Arrest();
+                    GameController.Instance().tutorial.Arrest();
                 }
                 else
                 {
                     if(data.position.x > Screen.width/2)
-                        MonoSingleton<GameController>.Instance().tutorial.Pass();
+                        GameController.Instance().tutorial.Pass();
                     else
-                        MonoSingleton<GameController>.Instance().tutorial.Arrest();
+                        GameController.Instance().tutorial.Arrest();
                 }
                 down = false;
             }
@@ -62,21 +62,21 @@ public class InputController : MonoBehaviour, IPointerDownHandler, IPointerUpHan
             {
                 if (dot > 10)
                 {
-                    MonoSingleton<GameController>.Instance().Pass();
+                    GameController.Instance().Pass();
                 }
                 else if (dot < -10)
                 {
-                    MonoSingleton<GameController>.Instance().Arrest();
+                    GameController.Instance().Arrest();
                 }
                 else
                 {
                     if (data.position.x > Screen.width / 2)
                     {
-                        MonoSingleton<GameController>.Instance().Pass();
+                        GameController.Instance().Pass();
                     }
                     else
                     {
-                        MonoSingleton<GameController>.Instance().Arrest();
+                        GameController.Instance().Arrest();
                     }
                 }
                 down = false;
@@ -90,24 +90,24 @@ public class InputController : MonoBehaviour, IPointerDownHandler, IPointerUpHan
     /// </summary>
     private void Update()
     {
-        if (!MonoSingleton<GameController>.Instance().gameStarted)
+        if (!GameController.Instance().gameStarted)
         {
             return;
         }
-        Tutorial tutorial = MonoSingleton<GameController>.Instance().tutorial;
+        Tutorial tutorial = GameController.Instance().tutorial;
         if (Input.GetKeyDown(KeyCode.LeftArrow))
         {
             if (tutorial != null)
                 tutorial.Arrest();
             else
-                MonoSingleton<GameController>.Instance().Arrest();
+                GameController.Instance().Arrest();
         }
         if (Input.GetKeyDown(KeyCode.RightArrow))
         {
             if (tutorial != null)
                 tutorial.Pass();
             else
-                MonoSingleton<GameController>.Instance().Pass();
+                GameController.Instance().Pass();
         }
     }
 }

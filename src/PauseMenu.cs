@@ -27,6 +27,6 @@ public class PauseMenu : MonoBehaviour
     /// </summary>
     public void Unpause()
     {
-        MonoSingleton<GameController>.Instance().Pause();
+        GameController.Instance().Pause();
     }
 }

@@ -94,10 +94,10 @@ public class Person : MonoBehaviour
 			if (path.Count == 0)
 			{
 				// ReachedDestination runs before Enqueue and before the object is destroyed.
-				MonoSingleton<GameController>.Instance().ReachedDestination(this);
+				GameController.Instance().ReachedDestination(this);
 				if (enqueue)
 				{
-					MonoSingleton<GameController>.Instance().Enqueue();
+					GameController.Instance().Enqueue();
 					enqueue = false;
 				}
 				if (destroy)

@@ -6,10 +6,10 @@ public class SwitchSound : MonoBehaviour {
 	/// Forwards to the shared audio player.
 	/// </summary>
 	public void On() {
-		MonoSingleton<AudioPlayer>.Instance().On();
+		AudioPlayer.Instance().On();
 	}
 
 	public void Off() {
-		MonoSingleton<AudioPlayer>.Instance().Off();
+		AudioPlayer.Instance().Off();
 	}
 }

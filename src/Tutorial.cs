@@ -90,7 +90,7 @@ public class Tutorial : MonoBehaviour {
 			Destroy(toDestroy[i]);
 		}
 
-		MonoSingleton<GameController>.Instance().tutorial = null;
+		GameController.Instance().tutorial = null;
 
 		Destroy(this);
 	}
@@ -124,7 +124,7 @@ public class Tutorial : MonoBehaviour {
 		// Pass and arrest are ignored while the current step expects a different input.
 		if (currAction != null && currAction.type != Action.InputType.pass) return;
 
-		MonoSingleton<GameController>.Instance().Pass();
+		GameController.Instance().Pass();
 		HideAction();
 		waiting = false;
 	}
@@ -133,7 +133,7 @@ public class Tutorial : MonoBehaviour {
 
 		if (currAction != null && currAction.type != Action.InputType.arrest) return;
 
-		MonoSingleton<GameController>.Instance().Arrest();
+		GameController.Instance().Arrest();
 		HideAction();
 		waiting = false;
 	}

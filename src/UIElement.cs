@@ -77,7 +77,7 @@ public class UIElement : MonoBehaviour
 
         unlock = false;
 		
-		MonoSingleton<UIManager>.Instance().UpdateElement(this);		
+		UIManager.Instance().UpdateElement(this);		
 	}
 	
 	/// <summary>
