@@ -40,7 +40,7 @@ public class AudioPlayer : MonoSingleton<AudioPlayer> {
 	void AddPlayer(float volume) {
 		GameObject go = new GameObject ("Player" + players.Count);
 		go.transform.SetParent (transform);
-		AudioSource audio = go.AddComponent<AudioSource>() as AudioSource;
+		AudioSource audio = go.AddComponent<AudioSource>();
 		players.Add (audio);
 		volumes.Add (volume);
 		if (isOn) {

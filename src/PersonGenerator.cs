@@ -41,7 +41,7 @@ public class PersonGenerator : MonoSingleton<PersonGenerator> {
 
 		Person p = person;
 		if (p == null) {
-			p = Instantiate<Person>(prefab);
+			p = Instantiate(prefab);
 		}
 		p.Clear();
 		p.isTerrorist = false;
@@ -191,7 +191,7 @@ public class PersonGenerator : MonoSingleton<PersonGenerator> {
 
 		}
 
-		Person p = Instantiate<Person>(prefab);
+		Person p = Instantiate(prefab);
 		p.Clear();
 		p.name = "Terrorist";
 

@@ -27,7 +27,7 @@ public class Tutorial : MonoBehaviour {
 	/// Stores Tutorial as 0 and hides normal game objects until FinishTutorial restores them.
 	/// </summary>
 	public void StartTutorial() {
-		UnityEngine.PlayerPrefs.SetInt("Tutorial", 0);
+		PlayerPrefs.SetInt("Tutorial", 0);
 		for (int i = 0; i < disable.Count; i++) {
 			disable[i].SetActive(false);
 		}

@@ -27,7 +27,7 @@ public class UICamera : MonoBehaviour
 		W = Screen.width;
 		H = Screen.height;
 		// 1920x1080 with height 10 gives width 17.78.
-		screenAspect = (float)W / (float)H;
+		screenAspect = (float)W / H;
 
 		cam.orthographic = true;
 		if (pixelPerfect)
